@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Security.Cryptography;
+
+public class ReelItemRewardData  {
+  public int amount;
+  public int sum;
+}

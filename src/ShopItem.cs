@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ShopItem : MonoBehaviour {
+  public Text oldAmount;
+  public Text newAmount;
+  public Text discount;
+  public GameObject textInline;
+  public Text costValue;
+}
