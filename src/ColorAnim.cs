@@ -123,9 +123,9 @@ public class ColorAnim : Anim, IPoolable
         // The tween is registered on target. In the ping-pong branch, pingPongLoops of -1 loops
         // without end.
         if( !isPingPongLoop )
-            LeanTween.value( target, changeColor, startColor, endColor, duration ).setOnComplete( tweenComplete ).setEase( tweenType ).setDelay( delay );
+            _ltDescr = LeanTween.value( target, changeColor, startColor, endColor, duration ).setOnComplete( tweenComplete ).setEase( tweenType ).setDelay( delay );
          else
-            LeanTween.value( target, changeColor, startColor, endColor, duration ).setOnComplete( tweenComplete ).setEase( tweenType ).setDelay( delay ).setLoopPingPong( pingPongLoops );
+            _ltDescr = LeanTween.value( target, changeColor, startColor, endColor, duration ).setOnComplete( tweenComplete ).setEase( tweenType ).setDelay( delay ).setLoopPingPong( pingPongLoops );
     }
     
 	/// <summary>

@@ -51,7 +51,7 @@ public class Paytable : DialogBase {
 
     string description = string.Empty;
 
-    if (itemData.itemType == ItemType.Default) {
+    if (itemData.itemType == ItemType.Scores) {
       for (int i = 0; i < itemData.reward.Length; i++) {
         description += itemData.reward[i].amount + "- " + itemData.reward[i].sum + "\n";
       }

@@ -4,7 +4,7 @@ using System.Security.Cryptography;
 public class ReelItemData {
   public int id;
   public ReelItemRewardData[] reward;
-  public double chance;
+  public float chance;
   public Sprite icon;
   public ItemType itemType;
 }

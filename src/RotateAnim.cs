@@ -77,7 +77,7 @@ public class RotateAnim : Anim, IPoolable
 
         // Without setStartRotation the tween starts from the current local rotation and moves
         // toward the endRotation Euler angles.
-        LeanTween.rotateLocal( target, endRotation, duration ).setOnComplete( tweenComplete ).setEase( tweenType ).setDelay( delay );
+        _ltDescr = LeanTween.rotateLocal( target, endRotation, duration ).setOnComplete( tweenComplete ).setEase( tweenType ).setDelay( delay );
     }
     
 	/// <summary>

@@ -70,7 +70,7 @@ public class ScaleAnim : Anim
 			target.transform.localScale = startScale;
         
         // endScale is converted the same way, so z is tweened toward 0.
-        LeanTween.scale( target, endScale, duration ).setOnComplete( tweenComplete ).setEase( tweenType ).setDelay( delay );
+        _ltDescr = LeanTween.scale( target, endScale, duration ).setOnComplete( tweenComplete ).setEase( tweenType ).setDelay( delay );
     }
     
 	/// <summary>
