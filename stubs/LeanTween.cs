@@ -112,6 +112,7 @@ public static class LeanTween
 	static LeanTween()
 	{
 		Engine._afterUpdate += update;
+		Engine._reset += _tweens.Clear;
 	}
 	
 	static void update()

@@ -271,7 +271,7 @@ namespace UnityEngine
 	public static class Engine
 	{
 		internal static List<GameObject> _objects = new List<GameObject>();
-		internal static Action _afterUpdate;
+		internal static Action _afterUpdate, _reset;
 		static Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
 		
 		public static IEnumerable<GameObject> roots
@@ -310,11 +310,16 @@ namespace UnityEngine
 		}
 		
 		/// <summary>
-		/// Destroys every scene object, for a fresh start in the same process.
+		/// Destroys every scene object and tween, for a fresh start in the same process.
 		/// </summary>
 		public static void reset()
 		{
 			destroyScene(true);
+			
+			if(_reset != null)
+			{
+				_reset();
+			}
 		}
 		
 		internal static void destroyScene(bool all)
