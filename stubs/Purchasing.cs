@@ -15,10 +15,10 @@ namespace UnityEngine.Purchasing.Extension
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum ProductType { Consumable }
+	public enum InitializationFailureReason { PurchasingUnavailable }
 	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum PurchaseFailureReason { PurchasingUnavailable, UserCancelled, PaymentDeclined, ProductUnavailable, Unknown }
+	public enum PurchaseFailureReason { PaymentDeclined }
 	
 	public class ProductDefinition
 	{

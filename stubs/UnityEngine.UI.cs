@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI (UnityEngine.UI) and UnityEvent: texts, images, buttons and their
-// onClick calls, kept with the prefab and pointed at the clone by Instantiate.
+// onClick calls, set as in the editor, kept with the prefab and pointed at the clone by Instantiate.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -7,8 +7,6 @@ using UnityEngine.Events;
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-	
 	/// <summary>
 	/// A call set in the editor: a method by name on a target, with an optional argument.
 	/// </summary>
@@ -24,13 +22,6 @@ namespace UnityEngine.Events
 	public class UnityEvent
 	{
 		public List<PersistentCall> persistentCalls = new List<PersistentCall>();
-		List<UnityAction> _listeners = new List<UnityAction>();
-		
-		public void AddListener(UnityAction call)
-		{
-			_listeners.Add(call);
-		}
-		
 		public void addPersistentCall(Object target, string method, object argument = null)
 		{
 			persistentCalls.Add(new PersistentCall { target = target, method = method, argument = argument });
@@ -42,10 +33,6 @@ namespace UnityEngine.Events
 			{
 				MethodInfo info = call.target.GetType().GetMethod(call.method);
 				info.Invoke(call.target, call.argument == null ? null : new[] { call.argument });
-			}
-			foreach(UnityAction listener in _listeners.ToArray())
-			{
-				listener();
 			}
 		}
 	}

@@ -67,13 +67,6 @@ namespace UnityEngine
 			t._gameObject = this;
 			_components.Add(t);
 			Engine._objects.Add(this);
-			foreach(Type type in components)
-			{
-				if(type != typeof(RectTransform))
-				{
-					AddComponent(type);
-				}
-			}
 		}
 		
 		public Transform transform
@@ -158,7 +151,7 @@ namespace UnityEngine
 		}
 	}
 	
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		Transform _parent;
 		internal List<Transform> _children = new List<Transform>();
@@ -170,7 +163,6 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return _parent; }
-			set { SetParent(value); }
 		}
 		
 		public Transform root
@@ -210,11 +202,6 @@ namespace UnityEngine
 		public void Rotate(float x, float y, float z)
 		{
 			localEulerAngles = localEulerAngles + new Vector3(x, y, z);
-		}
-		
-		public IEnumerator GetEnumerator()
-		{
-			return _children.ToList().GetEnumerator();
 		}
 	}
 	
@@ -601,7 +588,7 @@ namespace UnityEngine
 		}
 	}
 	
-	public enum RuntimePlatform { LinuxPlayer, OSXPlayer, IPhonePlayer, Android }
+	public enum RuntimePlatform { LinuxPlayer, OSXPlayer, IPhonePlayer }
 	
 	public static class Application
 	{
@@ -629,11 +616,6 @@ namespace UnityEngine
 		public static float Range(float min, float max)
 		{
 			return min + (float)_random.NextDouble() * (max - min);
-		}
-		
-		public static int Range(int min, int max)
-		{
-			return _random.Next(min, max);
 		}
 	}
 }

@@ -185,7 +185,7 @@ public class GameTests
 		
 		press("spin");
 		
-		while(!text("spinLabel").StartsWith("FREE"))
+		for(int frame = 0; frame < 600 && !text("spinLabel").StartsWith("FREE"); frame++)
 		{
 			Engine.runFrame(Program.FRAME);
 		}
