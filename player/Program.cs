@@ -59,7 +59,7 @@ public static class Program
 					Console.WriteLine(refused);
 				}
 				
-				run(3);
+				run(5);
 			}
 			
 			Console.WriteLine(screen());

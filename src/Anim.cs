@@ -74,10 +74,11 @@ public class Anim : MonoBehaviour
 	/// </summary>
 	public void stop()
 	{
-		// Only resets the tween descriptor. isExecuting is not changed here and onAnimComplete is
-		// not raised.
+		// onAnimComplete is not raised.
 		if( _ltDescr != null )
 			_ltDescr.reset();
+
+		_isExecuting = false;
 	}
 
 	/// <summary>

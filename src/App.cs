@@ -75,7 +75,7 @@ public class App : MonoBehaviour {
       url = result.Url;
     }
 
-    url = url.Substring(url.IndexOf("?") + 1);
+    url = url.IndexOf("?") < 0 ? string.Empty : url.Substring(url.IndexOf("?") + 1);
     if (url != string.Empty) {
       PlayerPrefs.SetString("deepLink", url);
     }

@@ -134,11 +134,12 @@ public class ColorAnim : Anim, IPoolable
     public void unspawn()
     {
         // Emptied before pooling so a reused instance does not recolour the previous caller's
-        // objects. endColor, isPingPongLoop and delay keep their values.
+        // objects. endColor and isPingPongLoop keep their values.
         if( additionalTargets != null && additionalTargets.Count > 0 )
             additionalTargets.RemoveRange( 0, additionalTargets.Count );
 
         setStartColor = false;
+        delay = 0;
 
         ObjectPoolManager.Unspawn( gameObject );
     }

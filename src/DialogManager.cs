@@ -44,6 +44,7 @@ public class DialogManager : MonoBehaviour {
     for (int i = 0; i < _dialogs.Count; i++) {
       if (_dialogs[i] == dialog) {
         dialog.hide();
+        _dialogs.RemoveAt(i);
 
         break;
       }

@@ -147,7 +147,12 @@ public class FadeAnim : Anim, IPoolable
 		// Exact comparison: only an endAlpha of exactly 0 deactivates, while 0.001 leaves target
 		// active. This happens after listeners have run.
 		if( deactivateTransparent && endAlpha == 0 )
+		{
 			target.SetActive( false );
+
+			for( int i = 0; i < additionalTargets.Count; i++ )
+				additionalTargets[i].SetActive( false );
+		}
 
 		// unspawn runs last because it empties additionalTargets.
 		if( _removeAfterComplete )

@@ -163,13 +163,17 @@ public class Reel : MonoBehaviour
 			{
 				if(_numRows > 0)
 				{
-					if(Mathf.Abs(_moveSpeed) < Mathf.Abs(MAX_MOVESPEED))
+					// Speeds up once per frame, from the first item, so the column moves as one.
+					if(ind == 0)
 					{
-						_moveSpeed = _moveSpeed * _moveCoef;
-					}
-					else
-					{
-						_moveSpeed = MAX_MOVESPEED;
+						if(Mathf.Abs(_moveSpeed) < Mathf.Abs(MAX_MOVESPEED))
+						{
+							_moveSpeed = Mathf.Max(_moveSpeed * _moveCoef, MAX_MOVESPEED);
+						}
+						else
+						{
+							_moveSpeed = MAX_MOVESPEED;
+						}
 					}
 				}
 				else

@@ -66,13 +66,12 @@ public class RotateAnim : Anim, IPoolable
 
         if( setStartRotation )
         {   
-            // The start rotation is written in world space, while rotateLocal tweens in local
-            // space. These agree only when the parent has no rotation.
-            Quaternion start = target.transform.rotation;
+            // Written in local space, where rotateLocal tweens.
+            Quaternion start = target.transform.localRotation;
             // Setting eulerAngles replaces the whole rotation, so the copied quaternion's previous
             // value is not kept.
             start.eulerAngles = startRotation;
-            target.transform.rotation = start;
+            target.transform.localRotation = start;
         }
 
         // Without setStartRotation the tween starts from the current local rotation and moves
@@ -85,9 +84,9 @@ public class RotateAnim : Anim, IPoolable
 	/// </summary>
     public void unspawn()
     {
-        // Only delay is reset. setStartRotation and both angles keep their last values for the
-        // next spawn.
+        // Reset before pooling. Both angles keep their last values for the next spawn.
         delay = 0;
+        setStartRotation = false;
         ObjectPoolManager.Unspawn( gameObject );
     }
     

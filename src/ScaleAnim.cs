@@ -78,9 +78,9 @@ public class ScaleAnim : Anim
 	/// </summary>
     public void unspawn()
     {
-        // Only setStartScale is reset. delay and both scales keep their last values for the next
-        // spawn.
+        // Reset before pooling. Both scales keep their last values for the next spawn.
         setStartScale = false;
+        delay = 0;
         ObjectPoolManager.Unspawn( gameObject );
     }
 

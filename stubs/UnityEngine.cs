@@ -170,10 +170,7 @@ namespace UnityEngine
 			get { return _parent == null ? this : _parent.root; }
 		}
 		
-		/// <summary>
-		/// The parents of this stand-in never rotate, so world and local rotation are the same.
-		/// </summary>
-		public Quaternion rotation
+		public Quaternion localRotation
 		{
 			get { return new Quaternion { eulerAngles = localEulerAngles }; }
 			set { localEulerAngles = value.eulerAngles; }

@@ -155,7 +155,17 @@ public class GameTests
 		steer(A);
 		
 		press("spin");
-		Program.run(3);
+		
+		for(int frame = 0; frame < 300; frame++)
+		{
+			Engine.runFrame(Program.FRAME);
+			float[] rows = Program.visible<ReelItem>().Where(i => i.transform.localPosition.x == SlotsMachine.instance.reels[0].transform.localPosition.x).Select(i => i.transform.localPosition.y).OrderBy(y => y).ToArray();
+			
+			for(int ind = 1; ind < rows.Length; ind++)
+			{
+				Assert.Equal(120, rows[ind] - rows[ind - 1], 1);
+			}
+		}
 		
 		// Five lines of five A at 200: 5 * 200 * 50 / 10.
 		Assert.Equal(User.START_COINS - 200 + 5000, User.instance.coins);
@@ -194,7 +204,7 @@ public class GameTests
 		Assert.Equal("FREE\nSPINS:\n19", text("spinLabel"));
 		int coins = User.instance.coins;
 		
-		Program.run(60);
+		Program.run(120);
 		Assert.Equal("SPIN", text("spinLabel"));
 		Assert.Equal(coins, User.instance.coins);
 	}
@@ -234,7 +244,7 @@ public class GameTests
 		{
 			Assert.Equal("1", text("level"));
 			press("spin");
-			Program.run(3);
+			Program.run(5);
 			Assert.Equal(60f * (ind + 1) % 300, SlotsMachine.instance.levelProgressObj.sizeDelta.x, 2);
 		}
 		
@@ -307,7 +317,7 @@ public class GameTests
 		string muted = output(() =>
 		{
 			press("spin");
-			Program.run(3);
+			Program.run(5);
 		});
 		Assert.DoesNotContain("sound:", muted);
 		
@@ -315,7 +325,7 @@ public class GameTests
 		string loud = output(() =>
 		{
 			press("spin");
-			Program.run(3);
+			Program.run(5);
 		});
 		Assert.Contains("sound: reelStop", loud);
 		
@@ -333,7 +343,7 @@ public class GameTests
 		for(int ind = 0; ind < 5; ind++)
 		{
 			press("spin");
-			Program.run(3);
+			Program.run(5);
 		}
 		
 		Program.boot(2);
@@ -405,5 +415,30 @@ public class GameTests
 			Assert.Equal(1, completed);
 			Assert.False(reached[ind](), anim.GetType().Name);
 		}
+		
+		// A pooled scale or rotate keeps no delay or start rotation from its last use.
+		ScaleAnim scale = ScaleAnim.getInstance(true);
+		scale.target = target;
+		scale.endScale = new Vector2(3, 3);
+		scale.delay = 1;
+		scale.execute();
+		RotateAnim rotate = RotateAnim.getInstance(true);
+		rotate.target = target;
+		rotate.setStartRotation = true;
+		rotate.startRotation = new Vector3(0, 0, 45);
+		rotate.execute();
+		Program.run(2);
+		
+		target.transform.localScale = new Vector3(1, 1, 1);
+		target.transform.localEulerAngles = new Vector3(0, 0, 10);
+		Assert.Same(scale, ScaleAnim.getInstance(true));
+		scale.execute();
+		Assert.Same(rotate, RotateAnim.getInstance(true));
+		rotate.execute();
+		rotate.stop();
+		Program.run(0.6f);
+		
+		Assert.Equal(3, target.transform.localScale.x);
+		Assert.Equal(10, target.transform.localEulerAngles.z);
 	}
 }

@@ -46,7 +46,7 @@ public class RuleTests
 			string said = output(() =>
 			{
 				middle(row);
-				Program.run(60);
+				Program.run(120);
 			});
 			
 			Assert.Equal(free[count - 2], Regex.Matches(said, "sound: reelSpin").Count);
@@ -107,7 +107,7 @@ public class RuleTests
 		
 		press("bet-");
 		press("spin");
-		Program.run(3);
+		Program.run(5);
 		
 		Assert.Equal(10, User.instance.exp);
 		Assert.Equal(10, User.instance.slotOpenExp);
