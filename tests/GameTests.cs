@@ -14,6 +14,11 @@ public class GameTests
 {
 	internal const int A = 0, C = 2, D = 3, E = 4, WILD = 6, SCATTER = 7;
 	
+	/// <summary>
+	/// Seconds in which a spin stops and pays.
+	/// </summary>
+	internal const float SPIN = 5;
+	
 	internal static void start(int seed = 1)
 	{
 		PlayerPrefs.DeleteAll();
@@ -156,7 +161,7 @@ public class GameTests
 		
 		press("spin");
 		
-		for(int frame = 0; frame < 300; frame++)
+		for(int frame = 0; frame < SPIN / Program.FRAME; frame++)
 		{
 			Engine.runFrame(Program.FRAME);
 			float[] rows = Program.visible<ReelItem>().Where(i => i.transform.localPosition.x == SlotsMachine.instance.reels[0].transform.localPosition.x).Select(i => i.transform.localPosition.y).OrderBy(y => y).ToArray();
@@ -244,7 +249,7 @@ public class GameTests
 		{
 			Assert.Equal("1", text("level"));
 			press("spin");
-			Program.run(5);
+			Program.run(SPIN);
 			Assert.Equal(60f * (ind + 1) % 300, SlotsMachine.instance.levelProgressObj.sizeDelta.x, 2);
 		}
 		
@@ -317,7 +322,7 @@ public class GameTests
 		string muted = output(() =>
 		{
 			press("spin");
-			Program.run(5);
+			Program.run(SPIN);
 		});
 		Assert.DoesNotContain("sound:", muted);
 		
@@ -325,7 +330,7 @@ public class GameTests
 		string loud = output(() =>
 		{
 			press("spin");
-			Program.run(5);
+			Program.run(SPIN);
 		});
 		Assert.Contains("sound: reelStop", loud);
 		
@@ -343,7 +348,7 @@ public class GameTests
 		for(int ind = 0; ind < 5; ind++)
 		{
 			press("spin");
-			Program.run(5);
+			Program.run(SPIN);
 		}
 		
 		Program.boot(2);

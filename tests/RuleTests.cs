@@ -107,7 +107,7 @@ public class RuleTests
 		
 		press("bet-");
 		press("spin");
-		Program.run(5);
+		Program.run(SPIN);
 		
 		Assert.Equal(10, User.instance.exp);
 		Assert.Equal(10, User.instance.slotOpenExp);
