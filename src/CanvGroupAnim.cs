@@ -15,7 +15,7 @@ public class CanvGroupAnim : Anim, IPoolable
         get
         {
             if( !_prefab )
-                _prefab = Resources.Load( $"Prefabs/Components/Animations/CanvGroupAnim" ) as GameObject;
+                _prefab = Resources.Load( "Prefabs/Components/Animations/CanvGroupAnim" ) as GameObject;
 
             return _prefab;
         }

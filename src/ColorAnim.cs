@@ -18,7 +18,7 @@ public class ColorAnim : Anim, IPoolable
         get
         {
             if( !_prefab )
-                _prefab = Resources.Load( $"Prefabs/Components/Animations/ColorAnim" ) as GameObject;
+                _prefab = Resources.Load( "Prefabs/Components/Animations/ColorAnim" ) as GameObject;
 
             return _prefab;
         }

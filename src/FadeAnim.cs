@@ -18,7 +18,7 @@ public class FadeAnim : Anim, IPoolable
         get
         {
             if( !_prefab )
-                _prefab = Resources.Load( $"Prefabs/Components/Animations/FadeAnim" ) as GameObject;
+                _prefab = Resources.Load( "Prefabs/Components/Animations/FadeAnim" ) as GameObject;
 
             return _prefab;
         }

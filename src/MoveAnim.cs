@@ -17,7 +17,7 @@ public class MoveAnim : Anim, IPoolable
         get
         {
             if( !_prefab )
-                _prefab = Resources.Load( $"Prefabs/Components/Animations/MoveAnim" ) as GameObject;
+                _prefab = Resources.Load( "Prefabs/Components/Animations/MoveAnim" ) as GameObject;
 
             return _prefab;
         }

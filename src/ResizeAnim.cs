@@ -17,7 +17,7 @@ public class ResizeAnim : Anim
         get
         {
             if( !_prefab )
-                _prefab = Resources.Load( $"Prefabs/Components/Animations/ResizeAnim" ) as GameObject;
+                _prefab = Resources.Load( "Prefabs/Components/Animations/ResizeAnim" ) as GameObject;
 
             return _prefab;
         }

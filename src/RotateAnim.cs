@@ -17,7 +17,7 @@ public class RotateAnim : Anim, IPoolable
         get
         {
             if( !_prefab )
-                _prefab = Resources.Load( $"Prefabs/Components/Animations/RotateAnim" ) as GameObject;
+                _prefab = Resources.Load( "Prefabs/Components/Animations/RotateAnim" ) as GameObject;
 
             return _prefab;
         }

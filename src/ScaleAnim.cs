@@ -17,7 +17,7 @@ public class ScaleAnim : Anim
         get
         {
             if( !_prefab )
-                _prefab = Resources.Load( $"Prefabs/Components/Animations/ScaleAnim" ) as GameObject;
+                _prefab = Resources.Load( "Prefabs/Components/Animations/ScaleAnim" ) as GameObject;
 
             return _prefab;
         }
