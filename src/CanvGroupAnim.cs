@@ -28,9 +28,9 @@ public class CanvGroupAnim : Anim, IPoolable
     public static CanvGroupAnim getInstance( bool removeAfterComplete = false )
     {
         GameObject item = ObjectPoolManager.Spawn( prefab );
-        var temp = item.GetComponent<CanvGroupAnim>();
-        temp.removeAfterComplete = removeAfterComplete;
-        return temp;
+        var anim = item.GetComponent<CanvGroupAnim>();
+        anim.removeAfterComplete = removeAfterComplete;
+        return anim;
     }
 
     /// <summary>

@@ -35,9 +35,9 @@ public class ColorAnim : Anim, IPoolable
     public static ColorAnim getInstance(bool removeAfterComplete = false)
     {
         GameObject item = ObjectPoolManager.Spawn( prefab );
-        var temp = item.GetComponent<ColorAnim>();
-        temp.removeAfterComplete = removeAfterComplete;
-        return temp;
+        var anim = item.GetComponent<ColorAnim>();
+        anim.removeAfterComplete = removeAfterComplete;
+        return anim;
     }
     
     /// <summary>

@@ -35,9 +35,9 @@ public class FadeAnim : Anim, IPoolable
     public static FadeAnim getInstance(bool removeAfterComplete = false)
     {
         GameObject item = ObjectPoolManager.Spawn( prefab );
-        var temp = item.GetComponent<FadeAnim>();
-        temp.removeAfterComplete = removeAfterComplete;
-        return temp;
+        var anim = item.GetComponent<FadeAnim>();
+        anim.removeAfterComplete = removeAfterComplete;
+        return anim;
     }
 
     /// <summary>

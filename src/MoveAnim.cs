@@ -34,9 +34,9 @@ public class MoveAnim : Anim, IPoolable
     public static MoveAnim getInstance(bool removeAfterComplete = false)
     {
         GameObject item = ObjectPoolManager.Spawn( prefab );
-        var temp = item.GetComponent<MoveAnim>();
-        temp.removeAfterComplete = removeAfterComplete;
-        return temp;
+        var anim = item.GetComponent<MoveAnim>();
+        anim.removeAfterComplete = removeAfterComplete;
+        return anim;
     }
 
     /// <summary>

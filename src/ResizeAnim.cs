@@ -34,9 +34,9 @@ public class ResizeAnim : Anim
     public static ResizeAnim getInstance( bool removeAfterComplete = false )
     {
         GameObject item = ObjectPoolManager.Spawn( prefab );
-        var temp = item.GetComponent<ResizeAnim>();
-        temp.removeAfterComplete = removeAfterComplete;
-        return temp;
+        var anim = item.GetComponent<ResizeAnim>();
+        anim.removeAfterComplete = removeAfterComplete;
+        return anim;
     }
 
     /// <summary>

@@ -34,9 +34,9 @@ public class RotateAnim : Anim, IPoolable
     public static RotateAnim getInstance(bool removeAfterComplete = false)
     {
         GameObject item = ObjectPoolManager.Spawn( prefab );
-        var temp = item.GetComponent<RotateAnim>();
-        temp.removeAfterComplete = removeAfterComplete;
-        return temp;
+        var anim = item.GetComponent<RotateAnim>();
+        anim.removeAfterComplete = removeAfterComplete;
+        return anim;
     }
 
     /// <summary>

@@ -34,9 +34,9 @@ public class ScaleAnim : Anim
     public static ScaleAnim getInstance( bool removeAfterComplete = false )
     {
         GameObject item = ObjectPoolManager.Spawn( prefab );
-        var temp = item.GetComponent<ScaleAnim>();
-        temp.removeAfterComplete = removeAfterComplete;
-        return temp;
+        var anim = item.GetComponent<ScaleAnim>();
+        anim.removeAfterComplete = removeAfterComplete;
+        return anim;
     }
 
     /// <summary>
