@@ -4,8 +4,8 @@ public class CameraScale : MonoBehaviour {
 
 	void Start () {
     float orgAspect = 1.6f;
-    float aw = (float)Screen.width;
-    float ah = (float)Screen.height;
+    float aw = Screen.width;
+    float ah = Screen.height;
     float curAspect = aw / ah;
     float aspectRat = curAspect / orgAspect;
     Camera cam = GetComponent<Camera>();

@@ -44,7 +44,7 @@ public class Paytable : DialogBase {
   }
 
   private void addPaytableItem(ReelItemData itemData) {
-    Transform newItem = (Transform)Instantiate(paytableItemOrigin);
+    Transform newItem = Instantiate(paytableItemOrigin);
     newItem.SetParent(paytableItemContainer);
     newItem.localScale = new Vector3(1f, 1f, 1f);
     PaytableElement comp = newItem.GetComponent<PaytableElement>();

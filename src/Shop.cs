@@ -51,7 +51,7 @@ public class Shop : DialogBase {
     _isAnimating = true;
 
     for (int j = 0; j < shopItem.Length; j++) {
-      int oldAmount = Mathf.FloorToInt(TopPanel.instance.data.shopData[j].amount * ((float)TopPanel.instance.data.maxBet[Mathf.FloorToInt((User.instance.expLevel / 5))] / TopPanel.instance.data.maxBet[0]));
+      int oldAmount = Mathf.FloorToInt(TopPanel.instance.data.shopData[j].amount * ((float)TopPanel.instance.data.maxBet[Mathf.FloorToInt(User.instance.expLevel / 5)] / TopPanel.instance.data.maxBet[0]));
 
       int newAmount = oldAmount * 2;
       _amountGet.Add(newAmount);

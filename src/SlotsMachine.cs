@@ -250,7 +250,7 @@ public class SlotsMachine : MonoBehaviour
 			
 			// Experience scales with the bet relative to the highest unlocked bet; betting half of
 			// it yields half of expPerMaxBet.
-			int obtainedExp = Mathf.RoundToInt(((float)_data.maxBet[_curBetInd] / (float)_data.maxBet[Mathf.FloorToInt((float)User.instance.expLevel / (float)_data.maxBetOpenPer)]) * _data.expPerMaxBet);
+			int obtainedExp = Mathf.RoundToInt(((float)_data.maxBet[_curBetInd] / _data.maxBet[Mathf.FloorToInt((float)User.instance.expLevel / _data.maxBetOpenPer)]) * _data.expPerMaxBet);
 			
 			User.instance.exp = User.instance.exp + obtainedExp;
 			User.instance.slotOpenExp = User.instance.slotOpenExp + obtainedExp;
