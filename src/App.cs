@@ -23,17 +23,15 @@ public class App : MonoBehaviour {
     AppsFlyer.loadConversionData("AppsFlyerTrackerCallbacks");
     FB.Init(onInitComplete);
 
-    Rect nw = scaleToFit(canv, imgRect);
-    imgRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, nw.x);
-    imgRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, nw.y);
+    Rect newSize = scaleToFit(canv, imgRect);
+    imgRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, newSize.x);
+    imgRect.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, newSize.y);
 
     setSlotsOrientation();
     SceneManager.LoadScene(SCENE_SLOTS);
 	}
 
 	public static Rect scaleToFit(Canvas canvas, RectTransform img) {
-    RectTransform uiImage = img.GetComponent<RectTransform>();
-
     float referenceWidth = img.sizeDelta.x;
     float referenceHeight = img.sizeDelta.y;
    
@@ -55,10 +53,7 @@ public class App : MonoBehaviour {
     	newHeight = canvasWidth / referenceImageRatio;
     }
     
-    Vector2 uiImageSize = new Vector2(uiImage.sizeDelta.x, uiImage.sizeDelta.y);
-    Rect nw = new Rect(newWidth, newHeight, newWidth/uiImageSize.x, newHeight/uiImageSize.y);
-    
-    return nw;
+    return new Rect(newWidth, newHeight, newWidth/referenceWidth, newHeight/referenceHeight);
 	}
 
   private void onInitComplete() {
