@@ -126,8 +126,8 @@ public class Reel : MonoBehaviour
 	{
 		Transform obj = ObjectPoolManager.Spawn(SlotsMachine.instance.reelItemOrigin);
 		obj.SetParent(SlotsMachine.instance.itemsContainer);
-		obj.transform.localPosition = new Vector3(transform.localPosition.x, posY);
-		obj.transform.localScale = new Vector3(1, 1, 1);
+		obj.localPosition = new Vector3(transform.localPosition.x, posY);
+		obj.localScale = new Vector3(1, 1, 1);
 		
 		ReelItem item = obj.GetComponent<ReelItem>();
 		
