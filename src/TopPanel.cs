@@ -53,9 +53,9 @@ public class TopPanel : MonoBehaviour
 	
 	void Start()
 	{
-		TextAsset testAsset = (TextAsset)Resources.Load("data", typeof(TextAsset));
+		TextAsset dataAsset = (TextAsset)Resources.Load("data", typeof(TextAsset));
 		
-		LitJson.JsonReader reader = new LitJson.JsonReader(testAsset.text);
+		LitJson.JsonReader reader = new LitJson.JsonReader(dataAsset.text);
 		
 		_data = LitJson.JsonMapper.ToObject<SlotsData>(reader);
 		
@@ -125,42 +125,42 @@ public class TopPanel : MonoBehaviour
 	
 	public void activateLobby()
 	{
-		ResizeAnim obj1 = ResizeAnim.getInstance(true);
+		ResizeAnim resizeAnim = ResizeAnim.getInstance(true);
 		
-		obj1.target = coinBackObj;
-		obj1.endSize = new Vector2(coinBackSizeBig.rect.width, coinBackSizeBig.rect.height);
-		obj1.duration = 0.2f;
+		resizeAnim.target = coinBackObj;
+		resizeAnim.endSize = new Vector2(coinBackSizeBig.rect.width, coinBackSizeBig.rect.height);
+		resizeAnim.duration = 0.2f;
 		
-		obj1.execute();
+		resizeAnim.execute();
 		
-		MoveAnim obj2 = MoveAnim.getInstance(true);
+		MoveAnim moveAnim = MoveAnim.getInstance(true);
 		
-		obj2.target = coinIconObj;
-		obj2.endPos = coinIconLobby;
-		obj2.duration = 0.2f;
+		moveAnim.target = coinIconObj;
+		moveAnim.endPos = coinIconLobby;
+		moveAnim.duration = 0.2f;
 		
-		obj2.execute();
+		moveAnim.execute();
 		
 		lobbyBtn.interactable = false;
 	}
 	
 	public void activateSlots()
 	{
-		ResizeAnim obj1 = ResizeAnim.getInstance(true);
+		ResizeAnim resizeAnim = ResizeAnim.getInstance(true);
 		
-		obj1.target = coinBackObj;
-		obj1.endSize = new Vector2(coinBackSizeSmall.rect.width, coinBackSizeSmall.rect.height);
-		obj1.duration = 0.2f;
+		resizeAnim.target = coinBackObj;
+		resizeAnim.endSize = new Vector2(coinBackSizeSmall.rect.width, coinBackSizeSmall.rect.height);
+		resizeAnim.duration = 0.2f;
 		
-		obj1.execute();
+		resizeAnim.execute();
 		
-		MoveAnim obj2 = MoveAnim.getInstance(true);
+		MoveAnim moveAnim = MoveAnim.getInstance(true);
 		
-		obj2.target = coinIconObj;
-		obj2.endPos = coinIconSlots;
-		obj2.duration = 0.2f;
+		moveAnim.target = coinIconObj;
+		moveAnim.endPos = coinIconSlots;
+		moveAnim.duration = 0.2f;
 		
-		obj2.execute();
+		moveAnim.execute();
 		
 		lobbyBtn.interactable = true;
 	}
