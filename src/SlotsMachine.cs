@@ -296,7 +296,7 @@ public class SlotsMachine : MonoBehaviour
 	void checkCombination(string[] combinations, string[] linesComb, int ind)
 	{
 		// Collects, per reel, the symbol id on the payline; fixed at five reels.
-		int[] wildsBefore = new int[5];
+		int[] lineItems = new int[5];
 		
 		int i = 0;
 		int j = 0;
@@ -310,7 +310,7 @@ public class SlotsMachine : MonoBehaviour
 			{
 				if(comb[j] != "0")
 				{
-					wildsBefore[j] = int.Parse(values[j]);
+					lineItems[j] = int.Parse(values[j]);
 				}
 			}
 		}
@@ -320,16 +320,16 @@ public class SlotsMachine : MonoBehaviour
 		// first mismatch.
 		int currentElement = _wildId;
 		
-		for(i = 0; i < wildsBefore.Length; i++)
+		for(i = 0; i < lineItems.Length; i++)
 		{
 			if(i > 0)
 			{
 				if(currentElement == _wildId)
 				{
-					currentElement = wildsBefore[i];
+					currentElement = lineItems[i];
 				}
 				
-				if(wildsBefore[i] == currentElement || wildsBefore[i] == _wildId)
+				if(lineItems[i] == currentElement || lineItems[i] == _wildId)
 				{
 					winElements++;
 				}
@@ -340,9 +340,9 @@ public class SlotsMachine : MonoBehaviour
 			}
 			else
 			{
-				if(wildsBefore[i] != _wildId)
+				if(lineItems[i] != _wildId)
 				{
-					currentElement = wildsBefore[i];
+					currentElement = lineItems[i];
 				}
 				
 				winElements++;
