@@ -26,7 +26,7 @@ public class WinSlot : MonoBehaviour, IPoolable
 		topImg.GetComponent<CanvasRenderer>().SetAlpha(1);
 		
 		// Keeps the tween so stop can cancel it midway.
-		_anim = LeanTween.value(gameObject, changeFillAmount, 0, 1, 0.3f).setOnComplete(anim1Complete);
+		_anim = LeanTween.value(gameObject, changeFillAmount, 0, 1, 0.3f).setOnComplete(fillInComplete);
 	}
 	
 	public void unspawn()
@@ -58,7 +58,7 @@ public class WinSlot : MonoBehaviour, IPoolable
 		maskImg.fillAmount = amount;
 	}
 	
-	void anim1Complete()
+	void fillInComplete()
 	{
 		_anim = null;
 		

@@ -34,15 +34,15 @@ public class WinSum : MonoBehaviour, IPoolable
 		scaleAnim.startScale = _startScale;
 		scaleAnim.endScale = _endScale;
 		// Second stage starts only after the first scale finishes; the fade is not tracked.
-		scaleAnim.onAnimComplete += new Anim.AnimComplete(anim1Complete);
+		scaleAnim.onAnimComplete += new Anim.AnimComplete(growInComplete);
 		scaleAnim.tweenType = LeanTweenType.easeOutBack;
 		
 		scaleAnim.execute();
 	}
 	
-	void anim1Complete(Anim anim)
+	void growInComplete(Anim anim)
 	{
-		anim.onAnimComplete -= new Anim.AnimComplete(anim1Complete);
+		anim.onAnimComplete -= new Anim.AnimComplete(growInComplete);
 		
 		FadeAnim fadeAnim = FadeAnim.getInstance(true);
 		
