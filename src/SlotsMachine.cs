@@ -278,7 +278,7 @@ public class SlotsMachine : MonoBehaviour
 		{
 			// Each reel runs three rows longer than the one to its left so they stop left to
 			// right: 10, 13, 16, 19, 22.
-			reels[ind].spin(BIG_WIN_MIN_MULTIPLY + ind * 3);
+			reels[ind].spin(10 + ind * 3);
 		}
 	}
 	
@@ -351,7 +351,7 @@ public class SlotsMachine : MonoBehaviour
 		
 		// Default threshold when the symbol has no rewards; otherwise the smallest reward count is
 		// used as the minimum run.
-		int winRows = SlotsMachine.BIG_WIN_MIN_MULTIPLY;
+		int winRows = 10;
 		int winSum = 0;
 		
 		for(i = 0; i < _data.itemProps.Length; i++)
@@ -375,7 +375,7 @@ public class SlotsMachine : MonoBehaviour
 		
 		// Reward sums are in tenths of the bet; a sum of 30 on a 100 bet pays 300. Integer
 		// division drops remainders.
-		_curWinSum = _curWinSum + _data.maxBet[_curBetInd] * winSum / BIG_WIN_MIN_MULTIPLY;
+		_curWinSum = _curWinSum + _data.maxBet[_curBetInd] * winSum / 10;
 		
 		if(winElements >= winRows)
 		{
@@ -524,7 +524,7 @@ public class SlotsMachine : MonoBehaviour
 			}
 			else if(scatterItemsSum == 4)
 			{
-				freeSlotSpins = freeSlotSpins + SlotsMachine.BIG_WIN_MIN_MULTIPLY;
+				freeSlotSpins = freeSlotSpins + 10;
 			}
 			else
 			{
