@@ -166,14 +166,7 @@ public class Reel : MonoBehaviour
 					// Speeds up once per frame, from the first item, so the column moves as one.
 					if(ind == 0)
 					{
-						if(Mathf.Abs(_moveSpeed) < Mathf.Abs(MAX_MOVESPEED))
-						{
-							_moveSpeed = Mathf.Max(_moveSpeed * _moveCoef, MAX_MOVESPEED);
-						}
-						else
-						{
-							_moveSpeed = MAX_MOVESPEED;
-						}
+						_moveSpeed = Mathf.Max(_moveSpeed * _moveCoef, MAX_MOVESPEED);
 					}
 				}
 				else
